@@ -1,0 +1,13 @@
+namespace GalveVo
+{
+    /// <summary>
+    /// Kinds of business request for sub info boards.
+    /// </summary>
+    public enum BusinessType
+    {
+
+        BusinessType_InfoBoardList,     /* 子信息板列表 */
+        BusinessType_InfoBoardDetail,    /* 子信息板详情 */
+
+    }
+}
