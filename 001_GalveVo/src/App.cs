@@ -1,12 +1,9 @@
 using GalveVo.Extensions;
 using GalveVo.ViewModels;
-using XLabs;
 using XLabs.Forms;
 using Xamarin.Forms;
 using XLabs.Forms.Mvvm;
 using GalveVo.Views;
-using GalveVo.Dtos;
-using GalveVo.Services;
 using Acr.UserDialogs;
 
 namespace GalveVo

@@ -1,5 +1,6 @@
 using Xamarin.Forms;
 using XLabs.Forms.Controls;
+using ImageButton = XLabs.Forms.Controls.ImageButton;
 
 namespace GalveVo.Controls
 {

@@ -1,12 +1,9 @@
 using System;
 using Acr.UserDialogs;
 using GalveVo.Controls;
-using GalveVo.Dtos;
 using GalveVo.Models;
-using GalveVo.Services;
 using Xamarin.Forms;
 using XLabs.Forms.Mvvm;
-using XLabs.Platform.Services.Media;
 
 namespace GalveVo.ViewModels
 {

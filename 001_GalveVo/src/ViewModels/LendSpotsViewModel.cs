@@ -4,7 +4,6 @@ namespace GalveVo.ViewModels
     using Acr.UserDialogs;
     using Xamarin.Forms;
     using XLabs.Forms.Mvvm;
-    using XLabs.Platform.Services.Media;
 
     public class LendSpotsViewModel:ViewModel
     {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using GalveVo.Extensions;
 using Xamarin.Forms;
-using XLabs.Enums;
 using XLabs.Forms.Mvvm;
 
 namespace GalveVo.ViewModels
