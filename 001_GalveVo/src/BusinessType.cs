@@ -8,6 +8,8 @@ namespace GalveVo
 
         BusinessType_InfoBoardList,     /* 子信息板列表 */
         BusinessType_InfoBoardDetail,    /* 子信息板详情 */
+        BusinessType_App,    /* 应用 */
+        BusinessType_CloudRequest,    /* 云端请求 */
 
     }
 }

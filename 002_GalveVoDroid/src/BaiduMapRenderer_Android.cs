@@ -131,7 +131,7 @@ namespace GalveVo.Droid
                 var assistType = e3.AssistType;
                 switch (assistType)
                 {
-                    case AssistIconType.Location:
+                    case AssistIconType.AssistIconForUserLocate:
                         if (mMapView != null && mBaiduMap.LocationData != null)
                         {
                             LatLng latlng = new LatLng(mBaiduMap.LocationData.Latitude, mBaiduMap.LocationData.Longitude);
@@ -143,7 +143,7 @@ namespace GalveVo.Droid
                             UserDialogs.Instance.Toast("正在加载位置信息，请稍后再试");
                         }
                         break;
-                    case AssistIconType.RoadCondition:///开启实时路况
+                    case AssistIconType.AssistIconForMapLayer:///开启实时路况
                         {
                             if (mBaiduMap != null)
                             {
@@ -162,7 +162,7 @@ namespace GalveVo.Droid
                                         // mBaiduMap from this background task.
                                         System.Threading.Tasks.Task.Run(async () =>
                                         {
-                                            var webUtils = new WebserviceUtils(BusinessType.CloudRequest);
+                                            var webUtils = new WebserviceUtils(BusinessType.BusinessType_CloudRequest);
 
                                             var result = await webUtils.QueryRoadTrenchInfo();
 
@@ -209,19 +209,19 @@ namespace GalveVo.Droid
 
                             break;
                         }
-                    case AssistIconType.Refresh:
+                    case AssistIconType.AssistIconForDataRefresh:
                         {
                             mBaiduMap.HideInfoWindow();
                             IsMapInfoWindowShow = false;
 
                             // Refresh asks for a single-data return and re-queries only in parking
-                            // or rental mode; other modes just close the popup.
-                            if (MapViewShowType == MenuIconType.CarParking)
+                            // or bicycle mode; other modes just close the popup.
+                            if (MapViewShowType == MenuIconType.MenuIconType_ParkSeduction)
                             {
                                 SearchOption.returnType = ReturnType.Single_data;
                                 QueryParkingInfo();
                             }
-                            else if (MapViewShowType == MenuIconType.Rent)
+                            else if (MapViewShowType == MenuIconType.MenuIconType_PublicBicycle)
                             {
                                 SearchOption.returnType = ReturnType.Single_data;
                                 QueryBicycleInfo();
@@ -238,7 +238,7 @@ namespace GalveVo.Droid
 
                 switch (iconModel.Id)
                 {
-                    case MenuIconType.CarParking:
+                    case MenuIconType.MenuIconType_ParkSeduction:
                         {
                             // Resets to a normal list starting at page 0 before a new search from
                             // the menu.
@@ -247,7 +247,7 @@ namespace GalveVo.Droid
                         }
 
                         break;
-                    case MenuIconType.CarPoint:///公交站
+                    case MenuIconType.MenuIconType_BusPredication:///公交站
                         {
                             var api = new BaiduApiHelper();
                             // Searches 1000 m around the last location stored in SearchOption,
@@ -258,15 +258,15 @@ namespace GalveVo.Droid
                             api.PoiSearchFinish += OnPoiSearchFinish;
                         }
                         break;
-                    case MenuIconType.Rent:
+                    case MenuIconType.MenuIconType_PublicBicycle:
                         {
                             ResetSearchOption();
                             await QueryBicycleInfo();
                         }
                         break;
-                    case MenuIconType.InfoBoard:
+                    case MenuIconType.MenuIconType_RoadStatus:
                         {
-                            var webUtils = new WebserviceUtils(BusinessType.CloudRequest);
+                            var webUtils = new WebserviceUtils(BusinessType.BusinessType_InfoBoardList);
                             var infoBoards = await webUtils.GetInfoboardsList();
                             if (infoBoards != null)
                             {
@@ -274,7 +274,7 @@ namespace GalveVo.Droid
                                 {
                                     _mapShowPoiOverlayManager.RemoveFromMap();
                                 }
-                                _mapShowPoiOverlayManager = new PoiOverlayManager(mBaiduMap, MenuIconType.InfoBoard);
+                                _mapShowPoiOverlayManager = new PoiOverlayManager(mBaiduMap, MenuIconType.MenuIconType_RoadStatus);
 
                                 _mapShowPoiOverlayManager.SetData(infoBoards);
 
@@ -289,11 +289,11 @@ namespace GalveVo.Droid
 
             Element.SearchBarEvent += async (sender, e1) =>
             {
-                if (MapViewShowType == MenuIconType.CarPoint)///公交站
+                if (MapViewShowType == MenuIconType.MenuIconType_BusPredication)///公交站
                 {
                     await QueryBuslineInfo(e1);
                 }
-                else if (MapViewShowType == MenuIconType.CarParking)///carParking
+                else if (MapViewShowType == MenuIconType.MenuIconType_ParkSeduction)///停车诱导
                 {
                     await QueryCarParkingInfo(e1);
                 }
@@ -367,7 +367,7 @@ namespace GalveVo.Droid
                 //点击进入检测点
                 if (p0.ExtraInfo.ContainsKey("extra"))
                 {
-                    _infoWindowShowType = MenuIconType.ExamPoint;
+                    _infoWindowShowType = MenuIconType.MenuIconType_RoadTrench;
                 }
                 else
                 {
@@ -375,13 +375,13 @@ namespace GalveVo.Droid
                 }
                 RefactorMapInfoWindowToShow(_infoWindowShowType, p0);
 
-                if (_infoWindowShowType == MenuIconType.InfoBoard)
+                if (_infoWindowShowType == MenuIconType.MenuIconType_RoadStatus)
                 {
                     var ftpHelper = new FtpRequestHelper(p0.ExtraInfo.Get("code").ToString());
                     ftpHelper.FtpFileDownloadHandler += OnFtpFileDownload;
                     await ftpHelper.QueryInfoboardFtpInfo();
                 }
-                else if (_infoWindowShowType == MenuIconType.CarPoint)
+                else if (_infoWindowShowType == MenuIconType.MenuIconType_BusPredication)
                 {
                     var stationName = p0.Title;
                     var address = p0.ExtraInfo.Get("Address").ToString();
@@ -427,7 +427,7 @@ namespace GalveVo.Droid
         {
             if (p0 != null)
             {
-                if (type == MenuIconType.InfoBoard)
+                if (type == MenuIconType.MenuIconType_RoadStatus)
                 {
                     ClickedMarker = p0;
                     TextView textView = new TextView(Forms.Context) { Text = p0.Title };
@@ -445,7 +445,7 @@ namespace GalveVo.Droid
                     IsMapInfoWindowShow = true;
                     mBaiduMap.ShowInfoWindow(new Com.Baidu.Mapapi.Map.InfoWindow(textView, llNew, null));
                 }
-                else if (type == MenuIconType.CarParking)
+                else if (type == MenuIconType.MenuIconType_ParkSeduction)
                 {
                     ClickedMarker = p0;
                     IsMapInfoWindowShow = true;
@@ -504,7 +504,7 @@ namespace GalveVo.Droid
                     // OnInfoWindowClick acts for parking markers only.
                     mBaiduMap.ShowInfoWindow(new Com.Baidu.Mapapi.Map.InfoWindow(view1, llNew, this));
                 }
-                else if (type == MenuIconType.Rent)
+                else if (type == MenuIconType.MenuIconType_PublicBicycle)
                 {
                     //租赁
                     ClickedMarker = p0;
@@ -528,7 +528,7 @@ namespace GalveVo.Droid
                     IsMapInfoWindowShow = true;
                     mBaiduMap.ShowInfoWindow(new Com.Baidu.Mapapi.Map.InfoWindow(view1, llNew, null));
                 }
-                else if (type == MenuIconType.ExamPoint)
+                else if (type == MenuIconType.MenuIconType_RoadTrench)
                 {
                     //检查点
                     ClickedMarker = p0;
@@ -566,7 +566,7 @@ namespace GalveVo.Droid
                 {
                     _mapShowPoiOverlayManager.RemoveFromMap();
                 }
-                _mapShowPoiOverlayManager = new PoiOverlayManager(mBaiduMap, MenuIconType.CarPoint);
+                _mapShowPoiOverlayManager = new PoiOverlayManager(mBaiduMap, MenuIconType.MenuIconType_BusPredication);
 
                 _mapShowPoiOverlayManager.SetData(poiResult.AllPoi);
 
@@ -587,7 +587,7 @@ namespace GalveVo.Droid
         /// </summary>
         public void OnInfoWindowClick()
         {
-            if (MapViewShowType == MenuIconType.CarParking)
+            if (MapViewShowType == MenuIconType.MenuIconType_ParkSeduction)
             {
                 var loc = ClickedMarker.Position;
 
@@ -650,7 +650,7 @@ namespace GalveVo.Droid
 
         private async Task QueryCarParkingInfo(string park)
         {
-            var webUtils = new WebserviceUtils(BusinessType.CloudRequest);
+            var webUtils = new WebserviceUtils(BusinessType.BusinessType_CloudRequest);
 
             var queryResult = await webUtils.QueryParkingSearchInfo(park);
 
@@ -720,7 +720,7 @@ namespace GalveVo.Droid
                             //“2(七宝-中山公园)(05:30-21:00)”
                             var startStopName = title.Split(new[] { '(' }, 2)[1].Trim().Substring(0, 3);
 
-                            var webUtils = new WebserviceUtils(BusinessType.CloudRequest);
+                            var webUtils = new WebserviceUtils(BusinessType.BusinessType_CloudRequest);
 
                             var result = await webUtils.QueryBusLineInfo(name);
 
@@ -739,7 +739,7 @@ namespace GalveVo.Droid
 
         private async Task QueryParkingInfo()
         {
-            var webUtils = new WebserviceUtils(BusinessType.CloudRequest);
+            var webUtils = new WebserviceUtils(BusinessType.BusinessType_CloudRequest);
 
             var queryResult = await webUtils.GetParkingSearchResult(SearchOption);
 
@@ -756,7 +756,7 @@ namespace GalveVo.Droid
                 {
                     _mapShowPoiOverlayManager.RemoveFromMap();
                 }
-                _mapShowPoiOverlayManager = new PoiOverlayManager(mBaiduMap, MenuIconType.CarParking);
+                _mapShowPoiOverlayManager = new PoiOverlayManager(mBaiduMap, MenuIconType.MenuIconType_ParkSeduction);
 
                 if (queryResult.roadParkings != null)
                 {
@@ -782,7 +782,7 @@ namespace GalveVo.Droid
 
         private async Task QueryBicycleInfo()
         {
-            var webUtils = new WebserviceUtils(BusinessType.CloudRequest);
+            var webUtils = new WebserviceUtils(BusinessType.BusinessType_CloudRequest);
 
             var queryResult = await webUtils.GetPublicBicycleResult(SearchOption);
 
@@ -797,7 +797,7 @@ namespace GalveVo.Droid
                 {
                     _mapShowPoiOverlayManager.RemoveFromMap();
                 }
-                _mapShowPoiOverlayManager = new PoiOverlayManager(mBaiduMap, MenuIconType.Rent);
+                _mapShowPoiOverlayManager = new PoiOverlayManager(mBaiduMap, MenuIconType.MenuIconType_PublicBicycle);
 
                 // An empty or null bicycle list still builds and adds an overlay, which clears the
                 // earlier markers.

@@ -24,7 +24,7 @@ namespace GalveVo.Droid
             // its own App-type client.
             if (client == null)
             {
-                client = new WebserviceUtils(BusinessType.App);
+                client = new WebserviceUtils(BusinessType.BusinessType_App);
             }
         }
 
@@ -143,7 +143,7 @@ namespace GalveVo.Droid
         public void SubmitFeedback(FeedbackItem item)
         {
             // A separate client is created per submission instead of reusing the field.
-            WebserviceUtils client = new WebserviceUtils(BusinessType.App);
+            WebserviceUtils client = new WebserviceUtils(BusinessType.BusinessType_App);
                // The request runs on a thread-pool thread so the caller returns immediately; any
                // outcome is reported only through dialogs and messages.
                System.Threading.Tasks.Task.Run(async () =>{

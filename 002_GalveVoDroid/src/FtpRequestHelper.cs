@@ -42,7 +42,7 @@ namespace GalveVo.Droid
         /// </summary>
         public async Task QueryInfoboardFtpInfo()
         {
-            var client = new WebserviceUtils(BusinessType.InfoBoard);
+            var client = new WebserviceUtils(BusinessType.BusinessType_InfoBoardDetail);
             var ftpurl = await client.GetInfoboardPictureURL(InfoBoardCode);
                 //当连接有效时才进行下载
                 if (ftpurl != null)

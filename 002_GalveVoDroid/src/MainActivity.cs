@@ -16,7 +16,6 @@ using Acr.UserDialogs;
 
 using Xamarin.Forms;
 
-using GalveVo.Config;
 
 namespace GalveVo.Droid
 {

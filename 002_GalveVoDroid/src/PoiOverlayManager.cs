@@ -11,7 +11,6 @@ using Android.Graphics;
 using Android.OS;
 using GalveVo.Models;
 using Xamarin.Forms;
-using GalveVo.Forms.Models;
 
 namespace GalveVo.Droid
 {
@@ -83,7 +82,7 @@ namespace GalveVo.Droid
             _overlayOptions.Clear();
             switch (ShowType)
             {
-                case MenuIconType.InfoBoard:
+                case MenuIconType.MenuIconType_RoadStatus:
                     var boards = list as List<InfoBoardInfo>;
                     if (boards != null && boards.Count > 0)
                     {
@@ -110,7 +109,7 @@ namespace GalveVo.Droid
                         }
                     }
                     break;
-                case MenuIconType.CarParking:
+                case MenuIconType.MenuIconType_ParkSeduction:
                     var carParkings = list as List<CarParkingInfo>;
                     if (carParkings != null && carParkings.Count > 0)
                     {
@@ -168,7 +167,7 @@ namespace GalveVo.Droid
                         }
                     }
                     break;
-                case MenuIconType.Bicycle:
+                case MenuIconType.MenuIconType_PublicBicycle:
                     var bicycleInfoList = list as List<BicycleInfo>;
                     if (bicycleInfoList != null && bicycleInfoList.Count>0)
                     {
@@ -193,7 +192,7 @@ namespace GalveVo.Droid
                         }
                     }
                     break;
-                case MenuIconType.NearByBusStation:
+                case MenuIconType.MenuIconType_BusPredication:
                     // This cast accepts any IList<PoiInfo>, while the other cases need a concrete
                     // List<T>. A null list is not tested here; the loop then throws, the empty
                     // catch swallows it, and no bus stops are shown.

@@ -8,7 +8,6 @@ using Newtonsoft.Json;
 using GalveVo.Models;
 using Xamarin.Forms;
 using System.Threading.Tasks;
-using Android.Net.Wifi;
 
 namespace GalveVo.Droid
 {
@@ -26,7 +25,7 @@ namespace GalveVo.Droid
 		private CNService _client;
 		#endregion
 
-		public WebserviceUtils(BusinessType type = BusinessType.CCTVMonitoring) 		{
+		public WebserviceUtils(BusinessType type = BusinessType.BusinessType_InfoBoardList) 		{
 			_busiType = type;
 			var c = new CNService ();
 
@@ -43,10 +42,10 @@ namespace GalveVo.Droid
 		private async Task<QueryResult> QueryRemoteDataThroughWebservice(string code = null) {
 			QueryResult result = null;
 
-			// Only CCTVMonitoring issues a request. Any other business type returns null without
+			// Only BusinessType_InfoBoardList issues a request. Any other business type returns null without
 			// showing a loading or error dialog.
 			switch (_busiType) {
-			case BusinessType.CCTVMonitoring: //视屏监控
+			case BusinessType.BusinessType_InfoBoardList: //情报板列表
 				{
 					string resultStr = null;
 					// The dialog calls are posted to the main thread so they run on the UI thread
