@@ -1,0 +1,89 @@
+using System;
+using System.Collections.ObjectModel;
+using System.IO;
+using System.Threading;
+using System.Threading.Tasks;
+using GalveVo.Droid;
+using GalveVo.Models;
+using GalveVo.ViewModels;
+using Xamarin.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace GalveVo.Tests
+{
+    /// <summary>The shared view models' own rules, with the dialogs read from the UserDialogs stand-in.</summary>
+    public class ViewModelTests
+    {
+        static string Printed(Action action)
+        {
+            var output = new StringWriter();
+            var console = Console.Out;
+            Console.SetOut(output);
+            try { action(); }
+            finally { Console.SetOut(console); }
+            return output.ToString();
+        }
+
+        [Fact]
+        public void FeedbackReportsOnlyTheFirstEmptyField()
+        {
+            var model = new FeedbackViewModel();
+            Assert.Equal("[error] 标题不能为空\n", Printed(() => model.SubmitAdviceCommand.Execute(null)));
+            model.Title = "路灯";
+            Assert.Equal("[error] 内容不能为空\n", Printed(() => model.SubmitAdviceCommand.Execute(null)));
+            model.Content = "不亮";
+            Assert.Equal("[error] 联系方式不能为空\n", Printed(() => model.SubmitAdviceCommand.Execute(null)));
+        }
+
+        class Arrivals : CNServiceInterface
+        {
+            public static ArriveBusInfo Next;
+            public async Task<ArriveBusInfo> QueryArriveBusInfo(string lineName, string lineID, string stopid, bool direction)
+            {
+                await Task.Delay(200);
+                return Next;
+            }
+            public void HideSystemKeyBoard() { }
+            public void NaviToCarPaking(CarParkingInfo park) { }
+            public void SubmitFeedback(FeedbackItem item) { }
+            public void NavitoSpotLend(SpotsLendInfo spot) { }
+            public Task<LendSpotsResult> GetLendSpotsResult() { return null; }
+        }
+
+        [Theory]
+        [InlineData("3725", "沪A-1,距离2站,大约1小时2分钟")]
+        [InlineData("125", "沪A-1,距离2站,大约2分钟")]
+        [InlineData("60", "沪A-1,距离2站,大约60秒")]
+        [InlineData("0", "沪A-1,距离2站,已到站")]
+        [InlineData("soon", "沪A-1,距离2站,soon")]
+        [InlineData(null, "无到站信息")]
+        public void ArrivalIsShownInHoursMinutesOrSeconds(string seconds, string shown)
+        {
+            if (Xamarin.Forms.Forms.Context == null) Xamarin.Forms.Forms.Init(null, null);
+            DependencyService.Register<CNServiceInterface, Arrivals>();
+            Arrivals.Next = new ArriveBusInfo { Result = seconds != null, PlateNo = "沪A-1", StopNum = 2, TimeDesc = seconds };
+            try
+            {
+                var stop = new StopInfo { StopName = "静安寺", ID = "4" };
+                var up = new LineStopListInfo();
+                up.StopList.Add(stop);
+                var model = new BusPredicationViewModel
+                {
+                    BusLineInfo = new BusLineBaseInfo { LineName = "20路", LineID = "020", StartStopName = "九江路外滩", SelectStartStopPartName = "九江路", UpStopListInfo = up, DownStopListInfo = new LineStopListInfo() }
+                };
+                var list = new ListView { ItemsSource = model.UpLineStopList, SelectedItem = stop };
+                model.SelectedItemCommand.Execute(list);
+                Assert.True(stop.StopSelected);
+                Assert.Equal("加载到站信息中...", stop.ArriveTime);
+                for (int i = 0; i < 100 && stop.ArriveTime == "加载到站信息中..."; i++) Thread.Sleep(50);
+                Assert.Equal(shown, stop.ArriveTime);
+            }
+            finally
+            {
+                DependencyService.Register<CNServiceInterface, CNWebserviceUtils_Android>();
+            }
+        }
+    }
+}
