@@ -39,9 +39,10 @@ namespace Android.OS
         }
 
         /// <summary>Runs queued work on this thread (from then on the main thread). With quietMs, it returns once
-        /// nothing has been queued for that long and no background work is running; without, when the queue is empty.</summary>
+        /// nothing has been queued for that long and no background work beyond what ran at the start (a test host's own) is running; without, when the queue is empty.</summary>
         public static void RunUntilIdle(int quietMs = 0)
         {
+            int host = BackgroundWork;
             thread = Thread.CurrentThread.ManagedThreadId;
             SynchronizationContext.SetSynchronizationContext(Context);
             while (true)
@@ -50,7 +51,7 @@ namespace Android.OS
                 lock (queue)
                 {
                     if (queue.Count == 0 && quietMs > 0) Monitor.Wait(queue, quietMs);
-                    if (queue.Count == 0 && (quietMs == 0 || BackgroundWork <= 0)) return;
+                    if (queue.Count == 0 && (quietMs == 0 || BackgroundWork <= host)) return;
                     if (queue.Count == 0) continue;
                     next = queue.Dequeue();
                 }
