@@ -76,12 +76,20 @@ namespace Com.Baidu.Mapapi.Map
     public class BitmapDescriptor : Java.Lang.Object
     {
         public int ResourceId { get; internal set; }
+        /// <summary>The drawable's name in the calling app's Resource.Drawable.</summary>
+        public string Name { get; internal set; }
         public void Recycle() { }
     }
 
     public static class BitmapDescriptorFactory
     {
-        public static BitmapDescriptor FromResource(int resourceId) => new BitmapDescriptor { ResourceId = resourceId };
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static BitmapDescriptor FromResource(int resourceId) => new BitmapDescriptor
+        {
+            ResourceId = resourceId,
+            Name = System.Reflection.Assembly.GetCallingAssembly().GetTypes().Where(t => t.Name == "Drawable" && t.DeclaringType?.Name == "Resource")
+                .SelectMany(t => t.GetFields()).FirstOrDefault(f => f.IsLiteral && (int)f.GetRawConstantValue() == resourceId)?.Name
+        };
     }
 
     public abstract class OverlayOptions : Java.Lang.Object { }
@@ -192,7 +200,7 @@ namespace Com.Baidu.Mapapi.Map
             var o = (MarkerOptions)options;
             var m = new Marker { Title = o.Title, Position = o.Position, ExtraInfo = o.ExtraInfo, Icon = o.Icon };
             Markers.Add(m);
-            Console.WriteLine($"[marker] {m.Label} ({m.Position})");
+            Console.WriteLine($"[marker] {m.Label} ({m.Position}) {m.Icon?.Name}");
             return m;
         }
 

@@ -73,7 +73,11 @@ namespace Phone
                     var bar = All(Platform.TopPage).OfType<SearchBar>().FirstOrDefault();
                     Act("search bar", bar == null ? null : (Action)(() => { bar.Text = raw; bar.OnSearchButtonPressed(); }));
                     break;
-                case "select": Act(arg, RowAction(All(Platform.TopPage).FirstOrDefault(e => e is Label l && l.Text == arg && Row(e) != null))); break;
+                case "select":
+                    var label = All(Platform.TopPage).FirstOrDefault(e => e is Label l && l.Text == arg && Row(e) != null);
+                    Act(arg, RowAction(label));
+                    if (label != null) MainLoop.Post(() => Console.WriteLine("[row] " + string.Join(" | ", Lines(Row(label)))));
+                    break;
                 case "marker":
                     var marker = MapShown() ? BaiduMap.Shown.Markers.FirstOrDefault(m => m.Title == arg || m.Label == arg) : null;
                     Act(arg, marker == null ? null : (Action)(() => BaiduMap.Shown.TapMarker(marker)));
@@ -140,7 +144,7 @@ namespace Phone
                 case Label l: return l.Text;
                 case Button b: return b.Text;
                 case TextCell c: return string.Join(" | ", new[] { c.Text, c.Detail }.Where(t => !string.IsNullOrEmpty(t)));
-                case Image i when i.Source is FileImageSource f && File.Exists(f.File): return "picture " + f.File;
+                case Image i when i.Source is FileImageSource f: return (File.Exists(f.File) ? "picture " : "icon ") + f.File;
                 case InputView i: return "[" + i.Placeholder + (string.IsNullOrEmpty(i.Text) ? "" : ": " + i.Text) + "]";
                 default: return null;
             }
@@ -185,6 +189,8 @@ namespace Phone
             var text = Text(e);
             if (!string.IsNullOrEmpty(text)) lines.Add(text);
             foreach (var child in Kids(e)) lines.AddRange(Lines(child));
+            // Nothing is laid out here, so a view off its place was moved by an animation (the menu panel sliding).
+            if (e is View m && m.Y != 0 && lines.Count > 0) lines[0] = (m.Y > 0 ? "(moved down " : "(moved up ") + Math.Abs(m.Y) + ") " + lines[0];
             if (lines.Count > 1 && (e is Cell || e is StackLayout s && s.Orientation == StackOrientation.Horizontal)) return new List<string> { string.Join(" | ", lines) };
             return lines;
         }

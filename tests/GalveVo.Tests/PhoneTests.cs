@@ -4,6 +4,7 @@ using Xunit;
 
 namespace GalveVo.Tests
 {
+    [Collection("servers")]
     public class PhoneTests
     {
         /// <summary>Feeds the script to the phone stand-in (which boots the app once per process) and gives what it printed.</summary>

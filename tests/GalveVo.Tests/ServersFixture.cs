@@ -51,10 +51,9 @@ namespace GalveVo.Tests
             var info = new ProcessStartInfo(file, args) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
             for (int i = 0; i < env.Length; i += 2) info.EnvironmentVariables[env[i]] = env[i + 1];
             var p = Process.Start(info);
-            p.OutputDataReceived += (s, e) => { lock (Log) Log.AppendLine(e.Data); };
-            p.ErrorDataReceived += (s, e) => { lock (Log) Log.AppendLine(e.Data); };
-            p.BeginOutputReadLine();
-            p.BeginErrorReadLine();
+            // Read on threads of their own: the phone reads its next line only once no pool work is left.
+            foreach (var output in new[] { p.StandardOutput, p.StandardError })
+                new Thread(() => { string line; while ((line = output.ReadLine()) != null) lock (Log) Log.AppendLine(line); }) { IsBackground = true }.Start();
             return p;
         }
 

@@ -15,7 +15,8 @@ namespace GalveVo.Views
         {
             InitializeComponent();
             BindingContext = _viewModel;
-            stopList.ItemSelected += (sender, e) => _viewModel.SelectedItemCommand.Execute(stopList);
+            upList.ItemSelected += (sender, e) => _viewModel.SelectedItemCommand.Execute(upList);
+            downList.ItemSelected += (sender, e) => _viewModel.SelectedItemCommand.Execute(downList);
         }
 
         public BusLineBaseInfo BuslineResult
