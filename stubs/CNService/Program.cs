@@ -99,8 +99,14 @@ public class CNServiceImpl(CNData data) : ICNService
     {
         lock (data.feedback)
         {
-            data.feedback.Add(new JsonObject { ["title"] = title, ["content"] = content, ["contact"] = contact, ["submitTime"] = submitTime });
-            File.WriteAllText(data.FeedbackPath, data.feedback.ToJsonString(Opts));
+            var item = new JsonObject { ["title"] = title, ["content"] = content, ["contact"] = contact, ["submitTime"] = submitTime };
+            data.feedback.Add(item);
+            try { File.WriteAllText(data.FeedbackPath, data.feedback.ToJsonString(Opts)); }
+            catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
+            {
+                data.feedback.Remove(item);
+                return Json(new { result = 0, desc = "反馈保存失败:" + e.Message });
+            }
             return Json(new { result = 1, desc = $"反馈已收到,第{data.feedback.Count}条" });
         }
     }
@@ -157,7 +163,7 @@ public class CNData
     public static CNData Load(string path)
     {
         var d = JsonSerializer.Deserialize<CNData>(File.ReadAllText(path));
-        d.FeedbackPath = Path.Combine(Path.GetTempPath(), "cnservice-feedback.json");
+        d.FeedbackPath = Environment.GetEnvironmentVariable("CNSERVICE_FEEDBACK") ?? Path.Combine(Path.GetTempPath(), "cnservice-feedback.json");
         return d;
     }
 

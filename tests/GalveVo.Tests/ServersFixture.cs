@@ -13,7 +13,9 @@ namespace GalveVo.Tests
     public class ServersFixture : IDisposable
     {
         public static readonly string Root = FindRoot();
-        static readonly StringBuilder Log = new StringBuilder();
+        /// <summary>Where the replacement stores the feedback it receives.</summary>
+        public static readonly string FeedbackFile = Path.Combine(Path.GetTempPath(), "galvevo-tests-feedback.json");
+        static readonly string LogFile = Path.Combine(Path.GetTempPath(), "galvevo-tests-servers.log");
         readonly Process _service, _ftp;
 
         public ServersFixture()
@@ -21,8 +23,9 @@ namespace GalveVo.Tests
             int port = FreePort(), ftpPort = FreePort();
             var config = new DirectoryInfo(AppContext.BaseDirectory.TrimEnd('/')).Parent.Name;
             var dll = Path.Combine(Root, "stubs", "CNService", "bin", config, "net10.0", "CNService.dll");
-            _service = Start("dotnet", $"\"{dll}\"", "CNSERVICE_PORT", port.ToString(), "FTP_HOST", "127.0.0.1", "FTP_PORT", ftpPort.ToString());
-            _ftp = Start("/usr/bin/python3", $"-m pyftpdlib -i 127.0.0.1 -p {ftpPort} -d \"{Path.Combine(Root, "stubs", "ftp")}\"");
+            File.Delete(LogFile);
+            _service = Start($"dotnet '{dll}'", "CNSERVICE_PORT", port.ToString(), "FTP_HOST", "127.0.0.1", "FTP_PORT", ftpPort.ToString(), "CNSERVICE_FEEDBACK", FeedbackFile);
+            _ftp = Start($"/usr/bin/python3 -m pyftpdlib -i 127.0.0.1 -p {ftpPort} -d '{Path.Combine(Root, "stubs", "ftp")}'");
             try { WaitFor(port); WaitFor(ftpPort); }
             catch { Dispose(); throw; }
             Environment.SetEnvironmentVariable("CNSERVICE_URL", $"http://127.0.0.1:{port}/CNService.asmx");
@@ -46,16 +49,12 @@ namespace GalveVo.Tests
             return port;
         }
 
-        static Process Start(string file, string args, params string[] env)
+        /// <summary>Starts a server with its output in the log file (reading it here would hold thread-pool threads, which the phone counts as the app's work).</summary>
+        static Process Start(string command, params string[] env)
         {
-            var info = new ProcessStartInfo(file, args) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
+            var info = new ProcessStartInfo("bash", $"-c \"exec {command} >>'{LogFile}' 2>&1\"") { UseShellExecute = false };
             for (int i = 0; i < env.Length; i += 2) info.EnvironmentVariables[env[i]] = env[i + 1];
-            var p = Process.Start(info);
-            p.OutputDataReceived += (s, e) => { lock (Log) Log.AppendLine(e.Data); };
-            p.ErrorDataReceived += (s, e) => { lock (Log) Log.AppendLine(e.Data); };
-            p.BeginOutputReadLine();
-            p.BeginErrorReadLine();
-            return p;
+            return Process.Start(info);
         }
 
         static void WaitFor(int port)
@@ -65,7 +64,7 @@ namespace GalveVo.Tests
                 try { using (var c = new TcpClient()) c.Connect(IPAddress.Loopback, port); return; }
                 catch (SocketException) { Thread.Sleep(100); }
             }
-            throw new TimeoutException("nothing answers on port " + port + ":\n" + Log);
+            throw new TimeoutException("nothing answers on port " + port + ":\n" + File.ReadAllText(LogFile));
         }
 
         public void Dispose()

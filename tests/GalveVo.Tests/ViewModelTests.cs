@@ -37,19 +37,25 @@ namespace GalveVo.Tests
             Assert.Equal("[error] 联系方式不能为空\n", Printed(() => model.SubmitAdviceCommand.Execute(null)));
         }
 
-        class Arrivals : CNServiceInterface
+        /// <summary>Answers the view models' queries with what a test sets, a little later, as the web service would.</summary>
+        class Service : CNServiceInterface
         {
             public static ArriveBusInfo Next;
+            public static LendSpotsResult Spots;
             public async Task<ArriveBusInfo> QueryArriveBusInfo(string lineName, string lineID, string stopid, bool direction)
             {
                 await Task.Delay(200);
                 return Next;
             }
+            public async Task<LendSpotsResult> GetLendSpotsResult()
+            {
+                await Task.Delay(200);
+                return Spots;
+            }
             public void HideSystemKeyBoard() { }
             public void NaviToCarPaking(CarParkingInfo park) { }
             public void SubmitFeedback(FeedbackItem item) { }
             public void NavitoSpotLend(SpotsLendInfo spot) { }
-            public Task<LendSpotsResult> GetLendSpotsResult() { return null; }
         }
 
         [Theory]
@@ -61,9 +67,8 @@ namespace GalveVo.Tests
         [InlineData(null, "无到站信息")]
         public void ArrivalIsShownInHoursMinutesOrSeconds(string seconds, string shown)
         {
-            if (Xamarin.Forms.Forms.Context == null) Xamarin.Forms.Forms.Init(null, null);
-            DependencyService.Register<CNServiceInterface, Arrivals>();
-            Arrivals.Next = new ArriveBusInfo { Result = seconds != null, PlateNo = "沪A-1", StopNum = 2, TimeDesc = seconds };
+            UseService();
+            Service.Next = new ArriveBusInfo { Result = seconds != null, PlateNo = "沪A-1", StopNum = 2, TimeDesc = seconds };
             try
             {
                 var stop = new StopInfo { StopName = "静安寺", ID = "4" };
@@ -80,10 +85,34 @@ namespace GalveVo.Tests
                 for (int i = 0; i < 100 && stop.ArriveTime == "加载到站信息中..."; i++) Thread.Sleep(50);
                 Assert.Equal(shown, stop.ArriveTime);
             }
-            finally
+            finally { UseAppService(); }
+        }
+
+        static void UseService()
+        {
+            if (Xamarin.Forms.Forms.Context == null) Xamarin.Forms.Forms.Init(null, null);
+            DependencyService.Register<CNServiceInterface, Service>();
+        }
+
+        static void UseAppService() { DependencyService.Register<CNServiceInterface, CNWebserviceUtils_Android>(); }
+
+        [Fact]
+        public void NoLendSpacesIsReported()
+        {
+            UseService();
+            Service.Spots = new LendSpotsResult { result = 0, total = 0 };
+            var model = new LendSpotsViewModel();
+            try
             {
-                DependencyService.Register<CNServiceInterface, CNWebserviceUtils_Android>();
+                var printed = Printed(() =>
+                {
+                    model.OnViewAppearing();
+                    Thread.Sleep(1000);
+                });
+                Assert.Equal("[error] 当前无车位错时租用信息\n", printed);
+                Assert.Null(model.LendSpotsQueryInfo);
             }
+            finally { UseAppService(); }
         }
     }
 }
