@@ -13,6 +13,8 @@ namespace GalveVo.Tests
     public class ServersFixture : IDisposable
     {
         public static readonly string Root = FindRoot();
+        /// <summary>Where the replacement stores the feedback it receives.</summary>
+        public static readonly string FeedbackFile = Path.Combine(Path.GetTempPath(), "galvevo-tests-feedback.json");
         static readonly StringBuilder Log = new StringBuilder();
         readonly Process _service, _ftp;
 
@@ -21,7 +23,7 @@ namespace GalveVo.Tests
             int port = FreePort(), ftpPort = FreePort();
             var config = new DirectoryInfo(AppContext.BaseDirectory.TrimEnd('/')).Parent.Name;
             var dll = Path.Combine(Root, "stubs", "CNService", "bin", config, "net10.0", "CNService.dll");
-            _service = Start("dotnet", $"\"{dll}\"", "CNSERVICE_PORT", port.ToString(), "FTP_HOST", "127.0.0.1", "FTP_PORT", ftpPort.ToString());
+            _service = Start("dotnet", $"\"{dll}\"", "CNSERVICE_PORT", port.ToString(), "FTP_HOST", "127.0.0.1", "FTP_PORT", ftpPort.ToString(), "CNSERVICE_FEEDBACK", FeedbackFile);
             _ftp = Start("/usr/bin/python3", $"-m pyftpdlib -i 127.0.0.1 -p {ftpPort} -d \"{Path.Combine(Root, "stubs", "ftp")}\"");
             try { WaitFor(port); WaitFor(ftpPort); }
             catch { Dispose(); throw; }
