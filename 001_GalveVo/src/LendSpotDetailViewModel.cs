@@ -48,11 +48,12 @@ namespace GalveVo
                                 return;
                             }
 
-                            // Asterisks and hyphens become commas in the dialled string, e.g.
-                            // "021-1234*56" becomes "021,1234,56".
-                            var telephone = SpotInfo.contactPhone.Replace ("*", ",").Replace ("-", ",");
                             try
                             {
+                                // Asterisks and hyphens become commas in the dialled string, e.g.
+                                // "021-1234*56" becomes "021,1234,56". A missing number lands in
+                                // the outer catch.
+                                var telephone = SpotInfo.contactPhone.Replace ("*", ",").Replace ("-", ",");
                                 // The phone service may be absent; then nothing is shown, and a
                                 // resolver failure lands in the outer catch.
                                 var phone = Resolver.Resolve<IPhoneService>();
@@ -76,7 +77,7 @@ namespace GalveVo
                                         catch (Exception)
                                         {
                                             // The inner catch handles dialling failures; the outer
-                                            // one covers resolving the service and the dialog.
+                                            // one covers the number, resolving the service and the dialog.
                                             UserDialogs.Instance.ShowError ("电话拨打失败", 1);
                                         }
                                     }

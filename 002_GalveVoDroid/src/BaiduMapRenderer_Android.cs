@@ -153,26 +153,26 @@ namespace GalveVo.Droid
                                 {
                                     UserDialogs.Instance.Toast("已打开实时路况");
                                     // Road works are fetched once per renderer; the flag is set
-                                    // only after a successful result, so a failed or null result
-                                    // lets the next toggle retry. Turning traffic off does not
-                                    // remove the markers already drawn.
+                                    // when the fetch starts, so a second toggle while it runs does
+                                    // not start another, and cleared again by a failed or null
+                                    // result, so the next toggle retries. Turning traffic off does
+                                    // not remove the markers already drawn.
                                     if (!_hasLoadRoadTrenchInfo)
                                     {
+                                        _hasLoadRoadTrenchInfo = true;
                                         // Runs off the UI thread; the markers are added to
-                                        // mBaiduMap from this background task.
+                                        // mBaiduMap on the main thread.
                                         System.Threading.Tasks.Task.Run(async () =>
                                         {
                                             var webUtils = new WebserviceUtils(BusinessType.BusinessType_CloudRequest);
 
                                             var result = await webUtils.QueryRoadTrenchInfo();
+                                            _hasLoadRoadTrenchInfo = result != null && result.result == 0;
 
                                             if (result != null)
                                             {
                                                 if (result.result == 0)
                                                 {
-                                                    // Set before drawing, so a second toggle during the
-                                                    // loop does not start another fetch.
-                                                    _hasLoadRoadTrenchInfo = true;
                                                     //画
                                                     foreach (RoadTrenchInfo info in result.data)
                                                     {
@@ -192,7 +192,7 @@ namespace GalveVo.Droid
 
                                                         Com.Baidu.Mapapi.Map.OverlayOptions ooA = new MarkerOptions().InvokeIcon(bdNormalRoadTrench).InvokePosition(new LatLng(info.lat, info.lng)).InvokeExtraInfo(bundle);
 
-                                                        mBaiduMap.AddOverlay(ooA);
+                                                        Xamarin.Forms.Device.BeginInvokeOnMainThread(() => mBaiduMap.AddOverlay(ooA));
                                                     }
                                                 }
 
@@ -717,8 +717,8 @@ namespace GalveVo.Droid
                             // service; for "2(七宝-中山公园)(05:30-21:00)" that is "2".
                             var name = title.Split(new[] { '(' }, 2)[0];
 
-                            //“2(七宝-中山公园)(05:30-21:00)”
-                            var startStopName = title.Split(new[] { '(' }, 2)[1].Trim().Substring(0, 3);
+                            //“2(七宝-中山公园)(05:30-21:00)”; a name without '(' has no start stop part
+                            var startStopName = title.Contains("(") ? title.Split(new[] { '(' }, 2)[1].Trim().Substring(0, 3) : string.Empty;
 
                             var webUtils = new WebserviceUtils(BusinessType.BusinessType_CloudRequest);
 

@@ -43,9 +43,8 @@ namespace GalveVo.Droid
         public void HideSystemKeyBoard()
         {
             var service = (Android.Views.InputMethods.InputMethodManager)Xamarin.Forms.Forms.Context.GetSystemService(Context.InputMethodService);
-            // ToggleSoftInput flips the keyboard state, so calling this while the keyboard is
-            // already hidden would show it again.
-            service.ToggleSoftInput(Android.Views.InputMethods.ShowFlags.Implicit, Android.Views.InputMethods.HideSoftInputFlags.None);
+            // Hides the keyboard of the activity's window; one that is already hidden stays hidden.
+            service.HideSoftInputFromWindow(((Android.App.Activity)Xamarin.Forms.Forms.Context).Window.DecorView.WindowToken, Android.Views.InputMethods.HideSoftInputFlags.None);
         }
 
       public void NaviToCarPaking(CarParkingInfo park)
@@ -148,7 +147,7 @@ namespace GalveVo.Droid
                // outcome is reported only through dialogs and messages.
                System.Threading.Tasks.Task.Run(async () =>{
                 var result = await client.SubmitFeedbackAdvice(item);
-                // A null result shows nothing to the user.
+                // A null result shows nothing here; a failed call was reported by WebserviceUtils.
                 if ( result!= null)
                 {
                     if(result.result == 1)

@@ -287,9 +287,9 @@ namespace GalveVo.Droid
 					doc.LoadXml (resultStr);
 				} catch (Exception ex) {
 					// When the reply is not XML, its own text is shown as the error message. A
-					// reply starting with "line" is replaced by a fixed no-such-line message
-					// instead.
-					if (resultStr.Trim().StartsWith("line")) {
+					// null reply, or one starting with "line", is replaced by a fixed no-such-line
+					// message instead.
+					if (resultStr == null || resultStr.Trim().StartsWith("line")) {
 						resultStr = "无此线路信息";
 					}
 					Device.BeginInvokeOnMainThread (() => {
@@ -559,7 +559,10 @@ namespace GalveVo.Droid
 				// which use Task.Run.
 				str = _client.reclaimFeedbackFromTerminal (item.title, item.content, item.contact, item.submitTime);
 			} catch (Exception ex) {
-				// On this path no error is shown and the loading dialog is not hidden.
+				// The error replaces the loading dialog.
+				Device.BeginInvokeOnMainThread (() => {
+					UserDialogs.Instance.ShowError ("提交失败,请重试", 1);
+				});
 				return null;
 			}
 			if (str != null) {

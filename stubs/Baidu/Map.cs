@@ -200,7 +200,8 @@ namespace Com.Baidu.Mapapi.Map
             var o = (MarkerOptions)options;
             var m = new Marker { Title = o.Title, Position = o.Position, ExtraInfo = o.ExtraInfo, Icon = o.Icon };
             Markers.Add(m);
-            Console.WriteLine($"[marker] {m.Label} ({m.Position}) {m.Icon?.Name}");
+            // Like a view, the map is changed on the main thread; the phone says when it is not.
+            Console.WriteLine($"[marker] {m.Label} ({m.Position}) {m.Icon?.Name}" + (MainLoop.IsMainThread ? "" : " (added off the main thread)"));
             return m;
         }
 

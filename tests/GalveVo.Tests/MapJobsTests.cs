@@ -83,6 +83,7 @@ namespace GalveVo.Tests
             Assert.Contains("[map] traffic off\n[toast] 实时路况已关闭", shown);
             // Road works are drawn the first time only, and stay on the map.
             Assert.Equal(1, Count(shown, "[screen] marker 江苏路\n"));
+            Assert.DoesNotContain("off the main thread", shown);
             Assert.Contains("[window] 江苏路--燃气管道 | 2016-05-01至2016-06-30 | 江苏路近愚园路封闭一条车道", shown);
             Assert.Contains("> tap loadDataImage\n[loading] 正在请求数据...\n[marker] 江苏路路边停车场", shown);
             Assert.Contains("> tap loadDataImage\n[loading] 正在请求数据...\n[marker] 江苏路站", shown);
@@ -102,11 +103,14 @@ namespace GalveVo.Tests
         [Fact]
         public void SearchSkipsBlanksReportsNoMatchAndFollowsTheMode()
         {
-            var shown = RunPhone("tap 停车诱导\nsearch 不存在\nsearch   \ntap 公交预测\nsearch 20路\ncancel\ntap 实时路况\nsearch 71\ncancel\n");
-            Assert.Contains("> search 不存在\n[keyboard] toggled\n[loading] 正在请求数据...\n[error] 未查询到相关结果\n", shown);
-            Assert.Contains("> search   \n[keyboard] toggled\n> tap", shown);
-            Assert.Contains("> search 20路\n[keyboard] toggled\n[loading] 正在加载...\n[sheet] 20路 [20路(九江路外滩-中山公园) | 20路(中山公园-九江路外滩)] (取消)", shown);
-            Assert.Contains("> search 71\n[keyboard] toggled\n[sheet] 请选择 [停车场检索 | 公交线路查询] (返回)", shown);
+            var shown = RunPhone("tap 停车诱导\nsearch 不存在\nsearch   \ntap 公交预测\nsearch 20路\ncancel\nsearch 隧道三线\npick 隧道三线\nscreen\nback\n" +
+                "tap 实时路况\nsearch 71\ncancel\n");
+            Assert.Contains("> search 不存在\n[keyboard] hidden\n[loading] 正在请求数据...\n[error] 未查询到相关结果\n", shown);
+            Assert.Contains("> search   \n[keyboard] hidden\n> tap", shown);
+            Assert.Contains("> search 20路\n[keyboard] hidden\n[loading] 正在加载...\n[sheet] 20路 [20路(九江路外滩-中山公园) | 20路(中山公园-九江路外滩)] (取消)", shown);
+            // A line named without a parenthesis opens on its up line.
+            Assert.Contains("> pick 隧道三线\n[loading] 正在请求数据...\n[page] 隧道三线\n> screen\n[screen] page 隧道三线\n[screen] 隧道三线 | 关闭\n[screen] 上行 | 下行\n[screen] 延安东路外滩\n", shown);
+            Assert.Contains("> search 71\n[keyboard] hidden\n[sheet] 请选择 [停车场检索 | 公交线路查询] (返回)", shown);
         }
 
         [Fact]

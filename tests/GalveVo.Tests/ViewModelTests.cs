@@ -1,8 +1,9 @@
 using System;
-using System.Collections.ObjectModel;
+using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
+using Android.OS;
 using GalveVo.Droid;
 using GalveVo.Models;
 using GalveVo.ViewModels;
@@ -72,20 +73,57 @@ namespace GalveVo.Tests
             try
             {
                 var stop = new StopInfo { StopName = "静安寺", ID = "4" };
-                var up = new LineStopListInfo();
-                up.StopList.Add(stop);
-                var model = new BusPredicationViewModel
-                {
-                    BusLineInfo = new BusLineBaseInfo { LineName = "20路", LineID = "020", StartStopName = "九江路外滩", SelectStartStopPartName = "九江路", UpStopListInfo = up, DownStopListInfo = new LineStopListInfo() }
-                };
-                var list = new ListView { ItemsSource = model.UpLineStopList, SelectedItem = stop };
-                model.SelectedItemCommand.Execute(list);
+                Tap(Line(stop), stop);
                 Assert.True(stop.StopSelected);
                 Assert.Equal("加载到站信息中...", stop.ArriveTime);
-                for (int i = 0; i < 100 && stop.ArriveTime == "加载到站信息中..."; i++) Thread.Sleep(50);
+                WaitForArrival(stop);
                 Assert.Equal(shown, stop.ArriveTime);
             }
             finally { UseAppService(); }
+        }
+
+        [Fact]
+        public void ArrivalStaysWithTheStopItWasAskedFor()
+        {
+            UseService();
+            Service.Next = new ArriveBusInfo { Result = true, PlateNo = "沪A-1", StopNum = 2, TimeDesc = "0" };
+            try
+            {
+                StopInfo first = new StopInfo { StopName = "静安寺", ID = "4" }, second = new StopInfo { StopName = "中山公园", ID = "6" };
+                var list = Line(first, second);
+                // The second stop is tapped before the first one's reply arrives.
+                Tap(list, first);
+                Tap(list, second);
+                WaitForArrival(first);
+                WaitForArrival(second);
+                Assert.Equal("沪A-1,距离2站,已到站", first.ArriveTime);
+                Assert.Equal("沪A-1,距离2站,已到站", second.ArriveTime);
+                Assert.False(first.StopSelected);
+            }
+            finally { UseAppService(); }
+        }
+
+        /// <summary>The up stop list of a line page showing these stops.</summary>
+        static ListView Line(params StopInfo[] stops)
+        {
+            var up = new LineStopListInfo();
+            foreach (var stop in stops) up.StopList.Add(stop);
+            var model = new BusPredicationViewModel
+            {
+                BusLineInfo = new BusLineBaseInfo { LineName = "20路", LineID = "020", StartStopName = "九江路外滩", SelectStartStopPartName = "九江路", UpStopListInfo = up, DownStopListInfo = new LineStopListInfo() }
+            };
+            return new ListView { ItemsSource = model.UpLineStopList, BindingContext = model };
+        }
+
+        static void Tap(ListView list, StopInfo stop)
+        {
+            list.SelectedItem = stop;
+            ((BusPredicationViewModel)list.BindingContext).SelectedItemCommand.Execute(list);
+        }
+
+        static void WaitForArrival(StopInfo stop)
+        {
+            for (int i = 0; i < 100 && stop.ArriveTime == "加载到站信息中..."; i++) Thread.Sleep(50);
         }
 
         static void UseService()
@@ -97,13 +135,22 @@ namespace GalveVo.Tests
         static void UseAppService() { DependencyService.Register<CNServiceInterface, CNWebserviceUtils_Android>(); }
 
         [Fact]
-        public void NoLendSpacesIsReported()
+        public void LendSpacesAreSetOnTheMainThreadOrReportedMissing()
         {
             UseService();
-            Service.Spots = new LendSpotsResult { result = 0, total = 0 };
+            Service.Spots = new LendSpotsResult { result = 0, total = 1, data = new List<SpotsLendInfo> { new SpotsLendInfo { company = "长宁物业", buildingName = " " } } };
             var model = new LendSpotsViewModel();
             try
             {
+                bool? onMain = null;
+                model.PropertyChanged += (s, e) => onMain = MainLoop.IsMainThread;
+                model.OnViewAppearing();
+                for (int i = 0; i < 100 && onMain == null; i++) { MainLoop.RunUntilIdle(); Thread.Sleep(50); }
+                Assert.True(onMain);
+                Assert.Equal("长宁物业", model.LendSpotsQueryInfo.data[0].SpotTitle);
+
+                Service.Spots = new LendSpotsResult { result = 0, total = 0 };
+                model = new LendSpotsViewModel();
                 var printed = Printed(() =>
                 {
                     model.OnViewAppearing();

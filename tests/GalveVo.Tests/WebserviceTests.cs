@@ -62,31 +62,33 @@ namespace GalveVo.Tests
             try
             {
                 Assert.Null(await new WebserviceUtils().QueryBusLineInfo("99路"));
+                // A reply that holds no text at all.
+                Assert.Null(await Answering(1, op => null, out var serving).QueryBusLineInfo("71路"));
+                serving.Stop();
                 // The message was posted to the main loop; run it (on a thread of its own, as the phone's loop).
                 await Task.Factory.StartNew(() => MainLoop.RunUntilIdle(), TaskCreationOptions.LongRunning);
             }
             finally { Console.SetOut(console); }
-            Assert.Contains("[error] 无此线路信息", output.ToString());
+            Assert.Equal(2, output.ToString().Split(new[] { "[error] 无此线路信息" }, StringSplitOptions.None).Length - 1);
         }
 
-        [Fact]
-        public async Task LineDetailsRootIsReadFromFirstChild()
+        /// <summary>A WebserviceUtils whose calls a local listener answers with reply(operation); a null reply leaves the result out.</summary>
+        static WebserviceUtils Answering(int calls, Func<string, string> reply, out HttpListener listener)
         {
-            // The replacement never answers with <linedetails>: a local listener wraps its reply in one.
-            var listener = new HttpListener();
+            listener = new HttpListener();
             var url = $"http://127.0.0.1:{ServersFixture.FreePort()}/";
             listener.Prefixes.Add(url);
             listener.Start();
-            var serving = Task.Run(() =>
+            var serving = listener;
+            Task.Run(() =>
             {
-                var real = new CNService();
-                for (int i = 0; i < 2; i++)
+                for (int i = 0; i < calls; i++)
                 {
-                    var ctx = listener.GetContext();
+                    var ctx = serving.GetContext();
                     var op = ctx.Request.Headers["SOAPAction"].Trim('"').Replace("http://tempuri.org/", "");
-                    var reply = op == "ReturnBusEssentialInformation" ? "<linedetails>" + real.ReturnBusEssentialInformation("71路") + "</linedetails>" : real.ReturnBusSiteInformation("71路", "071");
+                    var result = reply(op);
                     var body = Encoding.UTF8.GetBytes("<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body>" +
-                        $"<{op}Response xmlns=\"http://tempuri.org/\"><{op}Result>{SecurityElement.Escape(reply)}</{op}Result></{op}Response></soap:Body></soap:Envelope>");
+                        $"<{op}Response xmlns=\"http://tempuri.org/\">{(result == null ? "" : $"<{op}Result>{SecurityElement.Escape(result)}</{op}Result>")}</{op}Response></soap:Body></soap:Envelope>");
                     ctx.Response.ContentType = "text/xml; charset=utf-8";
                     ctx.Response.OutputStream.Write(body, 0, body.Length);
                     ctx.Response.Close();
@@ -95,10 +97,18 @@ namespace GalveVo.Tests
             var utils = new WebserviceUtils();
             var client = (CNService)typeof(WebserviceUtils).GetField("_client", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(utils);
             client.Url = url + "CNService.asmx";
+            return utils;
+        }
+
+        [Fact]
+        public async Task LineDetailsRootIsReadFromFirstChild()
+        {
+            // The replacement never answers with <linedetails>: a local listener wraps its reply in one.
+            var real = new CNService();
+            var utils = Answering(2, op => op == "ReturnBusEssentialInformation" ? "<linedetails>" + real.ReturnBusEssentialInformation("71路") + "</linedetails>" : real.ReturnBusSiteInformation("71路", "071"), out var serving);
 
             var line = await utils.QueryBusLineInfo("71路");
-            await serving;
-            listener.Stop();
+            serving.Stop();
             Assert.Equal("071", line.LineID);
             Assert.Equal("申昆路枢纽站", line.EndStopName);
             Assert.Equal(7, line.UpStopListInfo.StopList.Count);

@@ -10,8 +10,7 @@ namespace GalveVo.Controls
         {
             InitializeComponent();
 
-            // The static fields hold the last constructed instance, so with several panels the
-            // static handler animates only the newest one.
+            // The static fields hold the last constructed instance until a panel's property changes.
             _contentView = this;
             _imageButton = arowButton;
         }
@@ -33,7 +32,9 @@ namespace GalveVo.Controls
         {
             // Showing slides the panel up 152 units over 200 ms and flips the arrow; hiding slides
             // it down 152 units over 500 ms. Each toggle moves relative to the current Y, so
-            // repeated same-direction changes would drift.
+            // repeated same-direction changes would drift. The panel whose property changed moves.
+            _contentView = (ContentView)obj;
+            _imageButton = ((MenuPanelView)obj).arowButton;
             if (!newValue)
             {
                 _contentView.LayoutTo(new Rectangle(new Point(_contentView.X, _contentView.Y - 152), new Size(_contentView.Width, _contentView.Height)), 200);

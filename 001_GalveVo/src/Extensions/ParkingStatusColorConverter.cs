@@ -20,7 +20,7 @@ namespace GalveVo.Extensions
             try
             {
                 var status = (string)value;
-                switch (System.Convert.ToInt16 (status))
+                switch (short.Parse (status))
                 {
                 case 0:
                     return Color.Blue;

@@ -224,6 +224,13 @@ namespace GalveVo.ViewModels
 
                         //设置查询站点ID
                         string stopid = ClickedStopInfo.ID;
+                        // The reply goes to the stop tapped now, even when another is tapped before it arrives.
+                        StopInfo stop = ClickedStopInfo;
+
+                        ClickedStopInfo.StopSelected = true;
+
+                        // Placeholder is set before the query starts, so a fast reply is not overwritten by it.
+                        ClickedStopInfo.ArriveTime = "加载到站信息中...";
 
                         //获取到站信息
                         Task.Run(async () =>
@@ -265,21 +272,13 @@ namespace GalveVo.ViewModels
                                 {
                                     showinfo = info.TimeDesc;
                                 }
-                                // ClickedStopInfo is read when the reply arrives, so a later tap
-                                // can receive this text.
-                                ClickedStopInfo.ArriveTime = info.PlateNo + ",距离" + info.StopNum + "站," + showinfo;
+                                stop.ArriveTime = info.PlateNo + ",距离" + info.StopNum + "站," + showinfo;
                             }
                             else
                             {
-                                ClickedStopInfo.ArriveTime = "无到站信息";
+                                stop.ArriveTime = "无到站信息";
                             }
                         });
-
-                        ClickedStopInfo.StopSelected = true;
-
-                        // Placeholder is set after the query starts; a very fast reply can be
-                        // overwritten by it.
-                        ClickedStopInfo.ArriveTime = "加载到站信息中...";
 
                         listview.SelectedItem = null;
                     }

@@ -62,8 +62,7 @@ namespace GalveVo.ViewModels
         /// </summary>
         public override void OnViewAppearing()
         {
-            // The query runs off the UI thread; the property setter raises change notification
-            // from that thread.
+            // The query runs off the UI thread; the bound list is set on the main thread.
             Task.Run(async () =>
             {
                 //获取租赁车位列表
@@ -81,7 +80,7 @@ namespace GalveVo.ViewModels
                             // same rule as SpotTitleConverter.
                             info.SpotTitle = string.IsNullOrWhiteSpace(info.buildingName) ? info.company : info.buildingName;
                         }
-                        LendSpotsQueryInfo = result;
+                        Device.BeginInvokeOnMainThread(() => LendSpotsQueryInfo = result);
                     }
                     else
                     {

@@ -110,6 +110,8 @@ namespace Android.App
         static readonly List<Activity> stack = new List<Activity>();
         public static IReadOnlyList<Activity> Stack => stack;
         public static Activity Current => stack.LastOrDefault();
+        Views.Window _window;
+        public Views.Window Window => _window ?? (_window = new Views.Window(this));
 
         void Tell(Action<Application.IActivityLifecycleCallbacks> call) { foreach (var c in Application.Callbacks.ToList()) call(c); }
         protected virtual void OnCreate(Bundle savedInstanceState) { Tell(c => c.OnActivityCreated(this, savedInstanceState)); }
@@ -234,6 +236,7 @@ namespace Android.Views
     public partial class View
     {
         public int Id { get; set; }
+        public OS.IBinder WindowToken { get; internal set; }
 
         public T FindViewById<T>(int id) where T : View
         {
@@ -242,6 +245,13 @@ namespace Android.Views
                 foreach (var child in g.Children) { var v = child.FindViewById<T>(id); if (v != null) return v; }
             return null;
         }
+    }
+
+    /// <summary>An activity's window: its top view carries the window's token.</summary>
+    public class Window : Java.Lang.Object
+    {
+        internal Window(Content.Context context) { DecorView = new View(context) { WindowToken = new OS.Binder() }; }
+        public View DecorView { get; }
     }
 
     /// <summary>Builds a layout file from the app's Resources/layout as a ViewGroup of its TextViews.</summary>
@@ -271,12 +281,13 @@ namespace Android.Views
 
 namespace Android.Views.InputMethods
 {
-    public enum ShowFlags { Implicit = 1, Forced = 2 }
+    using Android.OS;
+
     public enum HideSoftInputFlags { None = 0, ImplicitOnly = 1, NotAlways = 2 }
 
     public class InputMethodManager : Java.Lang.Object
     {
-        public void ToggleSoftInput(ShowFlags showFlags, HideSoftInputFlags hideFlags) { Console.WriteLine("[keyboard] toggled"); }
+        public bool HideSoftInputFromWindow(IBinder windowToken, HideSoftInputFlags flags) { Console.WriteLine("[keyboard] hidden"); return true; }
     }
 }
 

@@ -81,6 +81,9 @@ namespace Android.Graphics
 
 namespace Android.OS
 {
+    public interface IBinder { }
+    public class Binder : Java.Lang.Object, IBinder { }
+
     /// <summary>Key/value extras, as a marker's or an activity's bundle.</summary>
     public class Bundle : Java.Lang.Object
     {
